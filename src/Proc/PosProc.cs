@@ -3,8 +3,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using CommonService.Utils.Common;
 using CommonService.PubData;
-using CommonService.Utils.Log;
-using CommonService.Utils.Http;
 using PelveVio.InnerData;
 using PelveVio.Data;
 

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using CommonService.Utils.Db;
+using Microsoft.Data.Sqlite;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -8,13 +9,15 @@ using Xunit;
 namespace PelveVio.Tests
 {
     /// <summary>
-    /// A new SQLite file made from db/schema.sql, named to the plug-in by POS_DB.
+    /// A SQLite file made anew from db/schema.sql, named to the plug-in by POS_DB.
     /// </summary>
     public static class TestDb
     {
         public static void Create()
         {
-            string file = Path.Combine(Path.GetTempPath(), "pelvevio-" + Guid.NewGuid().ToString("N") + ".db");
+            string file = Path.Combine(AppContext.BaseDirectory, "test.db");
+            SqliteConnection.ClearAllPools();
+            File.Delete(file);
             Environment.SetEnvironmentVariable("POS_DB", file);
             Exec(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "schema.sql")));
         }

@@ -53,11 +53,7 @@ namespace PelveVio.Bussiness
                 {
                     req.CrmShopID = param.Val6;
                 }
-                // This test checks CrmShopID, not DevShopID. Because CrmShopID was just filled
-                // from Val6 when Val6 exists, the DevShopID default from Val7 is applied only when
-                // both the request and Val6 leave CrmShopID empty. Any caller-supplied DevShopID
-                // is then overwritten.
-                if (string.IsNullOrEmpty(req.CrmShopID) && !string.IsNullOrEmpty(param.Val7))
+                if (string.IsNullOrEmpty(req.DevShopID) && !string.IsNullOrEmpty(param.Val7))
                 {
                     req.DevShopID = param.Val7;
                 }
@@ -378,7 +374,7 @@ namespace PelveVio.Bussiness
                     req.CrmShopID = param.Val6;
                 }
 
-                if (string.IsNullOrEmpty(req.CrmShopID) && !string.IsNullOrEmpty(param.Val7))
+                if (string.IsNullOrEmpty(req.DevShopID) && !string.IsNullOrEmpty(param.Val7))
                 {
                     req.DevShopID = param.Val7;
                 }
@@ -466,7 +462,7 @@ namespace PelveVio.Bussiness
                     req.CrmShopID = param.Val6;
                 }
 
-                if (string.IsNullOrEmpty(req.CrmShopID) && !string.IsNullOrEmpty(param.Val7))
+                if (string.IsNullOrEmpty(req.DevShopID) && !string.IsNullOrEmpty(param.Val7))
                 {
                     req.DevShopID = param.Val7;
                 }
@@ -556,7 +552,7 @@ namespace PelveVio.Bussiness
                     req.CrmShopID = param.Val6;
                 }
 
-                if (string.IsNullOrEmpty(req.CrmShopID) && !string.IsNullOrEmpty(param.Val7))
+                if (string.IsNullOrEmpty(req.DevShopID) && !string.IsNullOrEmpty(param.Val7))
                 {
                     req.DevShopID = param.Val7;
                 }
@@ -636,7 +632,7 @@ namespace PelveVio.Bussiness
                 {
                     req.CrmShopID = param.Val6;
                 }
-                if (string.IsNullOrEmpty(req.CrmShopID) && !string.IsNullOrEmpty(param.Val7))
+                if (string.IsNullOrEmpty(req.DevShopID) && !string.IsNullOrEmpty(param.Val7))
                 {
                     req.DevShopID = param.Val7;
                 }
@@ -719,7 +715,7 @@ namespace PelveVio.Bussiness
                 {
                     req.CrmShopID = param.Val6;
                 }
-                if (string.IsNullOrEmpty(req.CrmShopID) && !string.IsNullOrEmpty(param.Val7))
+                if (string.IsNullOrEmpty(req.DevShopID) && !string.IsNullOrEmpty(param.Val7))
                 {
                     req.DevShopID = param.Val7;
                 }
@@ -804,7 +800,7 @@ namespace PelveVio.Bussiness
                 {
                     req.CrmShopID = param.Val6;
                 }
-                if (string.IsNullOrEmpty(req.CrmShopID) && !string.IsNullOrEmpty(param.Val7))
+                if (string.IsNullOrEmpty(req.DevShopID) && !string.IsNullOrEmpty(param.Val7))
                 {
                     req.DevShopID = param.Val7;
                 }

@@ -285,9 +285,6 @@ namespace PelveVio.DBProc
             if (!bb)
             {
                 LogHelper.Info("SavePayment_o2o失败：" + req.OrderNo + ":" + msgInfo);
-                // The error details are written to the log and then cleared, so a caller gets
-                // false with a null msgInfo.
-                msgInfo = null;
             }
             return bb;
         }
@@ -401,8 +398,8 @@ namespace PelveVio.DBProc
                     LX = 5,
                     JYTYPE = jytype,
                     SKJE = CommonUtils.MoneyToString(int.Parse(response.ActTotalFee)),
-                    YHJE = CommonUtils.MoneyToString(int.Parse(response.CouponFee)),
-                    YHJE_SHOP = CommonUtils.MoneyToString(int.Parse(response.CouponFee_Shop)),
+                    YHJE = CommonUtils.MoneyToString(string.IsNullOrEmpty(response.CouponFee) ? 0 : int.Parse(response.CouponFee)),
+                    YHJE_SHOP = CommonUtils.MoneyToString(string.IsNullOrEmpty(response.CouponFee_Shop) ? 0 : int.Parse(response.CouponFee_Shop)),
                     SHDDH = response.TransactionId,
                     WBDDH = response.OutTradeNo,
                     SCANCODE = request.BuyerCode,

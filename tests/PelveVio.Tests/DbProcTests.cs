@@ -90,6 +90,9 @@ namespace PelveVio.Tests
 
             Assert.True(PosDBProc.SavePaymentDetail(req, Paid("T2"), out _));
             Assert.Equal(2L, TestDb.Scalar("select INX from ORDER_PAYMENT_DETAIL where SHDDH='T2'"));
+
+            Assert.True(PosDBProc.SavePaymentDetail(req, new R_Innner_Resp { ActTotalFee = "500", CouponFee = "", CouponFee_Shop = "", TransactionId = "T4" }, out _));
+            Assert.Equal("0.00", TestDb.Scalar("select YHJE from ORDER_PAYMENT_DETAIL where SHDDH='T4'"));
         }
 
         [Fact]

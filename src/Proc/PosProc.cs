@@ -21,20 +21,18 @@ namespace PelveVio.Proc
             msgInfo = null;
 
             //入参
-            P_Innner_Request _Innner_Request = new P_Innner_Request();
             // The request is sent through JSON so the same payload can be read as the shared inner
             // request and, below, as the operation-specific request. Fields that do not match a
             // target class are dropped on each read.
-            _Innner_Request = JsonHelper.FromJson<P_Innner_Request>(JsonHelper.ToJson(reqObj));
+            P_Innner_Request _Innner_Request = JsonHelper.FromJson<P_Innner_Request>(JsonHelper.ToJson(reqObj));
             if (_Innner_Request == null)
             {
                 msgInfo = ErrorMsg.E2001("请求参数转换失败！");
                 return false;
             }
-            QueryMember_Req mallReq = new QueryMember_Req();
             // This is a second read of the same payload. Both reads must succeed before the
             // business call, because it takes both objects.
-            mallReq = JsonHelper.FromJson<QueryMember_Req>(JsonHelper.ToJson(reqObj));
+            QueryMember_Req mallReq = JsonHelper.FromJson<QueryMember_Req>(JsonHelper.ToJson(reqObj));
             if (mallReq == null)
             {
                 msgInfo = ErrorMsg.E2001("交易请求参数转换失败！");
@@ -63,15 +61,13 @@ namespace PelveVio.Proc
             msgInfo = null;
 
             //入参
-            P_Innner_Request _Innner_Request = new P_Innner_Request();
-            _Innner_Request = JsonHelper.FromJson<P_Innner_Request>(JsonHelper.ToJson(reqObj));
+            P_Innner_Request _Innner_Request = JsonHelper.FromJson<P_Innner_Request>(JsonHelper.ToJson(reqObj));
             if (_Innner_Request == null)
             {
                 msgInfo = ErrorMsg.E2001("请求参数转换失败！");
                 return false;
             }
-            QueryVoucher_Req mallReq = new QueryVoucher_Req();
-            mallReq = JsonHelper.FromJson<QueryVoucher_Req>(JsonHelper.ToJson(reqObj));
+            QueryVoucher_Req mallReq = JsonHelper.FromJson<QueryVoucher_Req>(JsonHelper.ToJson(reqObj));
             if (mallReq == null)
             {
                 msgInfo = ErrorMsg.E2001("交易请求参数转换失败！");
@@ -99,15 +95,13 @@ namespace PelveVio.Proc
             msgInfo = null;
 
             //入参
-            P_Innner_Request _Innner_Request = new P_Innner_Request();
-            _Innner_Request = JsonHelper.FromJson<P_Innner_Request>(JsonHelper.ToJson(reqObj));
+            P_Innner_Request _Innner_Request = JsonHelper.FromJson<P_Innner_Request>(JsonHelper.ToJson(reqObj));
             if (_Innner_Request == null)
             {
                 msgInfo = ErrorMsg.E2001("请求参数转换失败！");
                 return false;
             }
-            UseVoucherCheck_Req mallReq = new UseVoucherCheck_Req();
-            mallReq = JsonHelper.FromJson<UseVoucherCheck_Req>(JsonHelper.ToJson(reqObj));
+            UseVoucherCheck_Req mallReq = JsonHelper.FromJson<UseVoucherCheck_Req>(JsonHelper.ToJson(reqObj));
             if (mallReq == null)
             {
                 msgInfo = ErrorMsg.E2001("交易请求参数转换失败！");
@@ -136,15 +130,13 @@ namespace PelveVio.Proc
             msgInfo = null;
 
             //入参
-            P_Innner_Request _Innner_Request = new P_Innner_Request();
-            _Innner_Request = JsonHelper.FromJson<P_Innner_Request>(JsonHelper.ToJson(reqObj));
+            P_Innner_Request _Innner_Request = JsonHelper.FromJson<P_Innner_Request>(JsonHelper.ToJson(reqObj));
             if (_Innner_Request == null)
             {
                 msgInfo = ErrorMsg.E2001("请求参数转换失败！");
                 return false;
             }
-            UseVoucher_V2_Req mallReq = new UseVoucher_V2_Req();
-            mallReq = JsonHelper.FromJson<UseVoucher_V2_Req>(JsonHelper.ToJson(reqObj));
+            UseVoucher_V2_Req mallReq = JsonHelper.FromJson<UseVoucher_V2_Req>(JsonHelper.ToJson(reqObj));
             if (mallReq == null)
             {
                 msgInfo = ErrorMsg.E2001("交易请求参数转换失败！");
@@ -173,15 +165,13 @@ namespace PelveVio.Proc
             msgInfo = null;
 
             //入参
-            P_Innner_Request _Innner_Request = new P_Innner_Request();
-            _Innner_Request = JsonHelper.FromJson<P_Innner_Request>(JsonHelper.ToJson(reqObj));
+            P_Innner_Request _Innner_Request = JsonHelper.FromJson<P_Innner_Request>(JsonHelper.ToJson(reqObj));
             if (_Innner_Request == null)
             {
                 msgInfo = ErrorMsg.E2001("请求参数转换失败！");
                 return false;
             }
-            CancelVoucher2_Req mallReq = new CancelVoucher2_Req();
-            mallReq = JsonHelper.FromJson<CancelVoucher2_Req>(JsonHelper.ToJson(reqObj));
+            CancelVoucher2_Req mallReq = JsonHelper.FromJson<CancelVoucher2_Req>(JsonHelper.ToJson(reqObj));
             if (mallReq == null)
             {
                 msgInfo = ErrorMsg.E2001("交易请求参数转换失败！");
@@ -209,15 +199,13 @@ namespace PelveVio.Proc
             msgInfo = null;
 
             //入参
-            P_Innner_Request _Innner_Request = new P_Innner_Request();
-            _Innner_Request = JsonHelper.FromJson<P_Innner_Request>(JsonHelper.ToJson(reqObj));
+            P_Innner_Request _Innner_Request = JsonHelper.FromJson<P_Innner_Request>(JsonHelper.ToJson(reqObj));
             if (_Innner_Request == null)
             {
                 msgInfo = ErrorMsg.E2001("请求参数转换失败！");
                 return false;
             }
-            Inform_Req mallReq = new Inform_Req();
-            mallReq = JsonHelper.FromJson<Inform_Req>(JsonHelper.ToJson(reqObj));
+            Inform_Req mallReq = JsonHelper.FromJson<Inform_Req>(JsonHelper.ToJson(reqObj));
             if (mallReq == null)
             {
                 msgInfo = ErrorMsg.E2001("交易请求参数转换失败！");
@@ -246,15 +234,13 @@ namespace PelveVio.Proc
             msgInfo = null;
 
             //入参
-            P_Innner_Request _Innner_Request = new P_Innner_Request();
-            _Innner_Request = JsonHelper.FromJson<P_Innner_Request>(JsonHelper.ToJson(reqObj));
+            P_Innner_Request _Innner_Request = JsonHelper.FromJson<P_Innner_Request>(JsonHelper.ToJson(reqObj));
             if (_Innner_Request == null)
             {
                 msgInfo = ErrorMsg.E2001("请求参数转换失败！");
                 return false;
             }
-            Return_Req mallReq = new Return_Req();
-            mallReq = JsonHelper.FromJson<Return_Req>(JsonHelper.ToJson(reqObj));
+            Return_Req mallReq = JsonHelper.FromJson<Return_Req>(JsonHelper.ToJson(reqObj));
             if (mallReq == null)
             {
                 msgInfo = ErrorMsg.E2001("交易请求参数转换失败！");
@@ -282,15 +268,13 @@ namespace PelveVio.Proc
             msgInfo = null;
 
             //入参
-            P_Innner_Request _Innner_Request = new P_Innner_Request();
-            _Innner_Request = JsonHelper.FromJson<P_Innner_Request>(JsonHelper.ToJson(reqObj));
+            P_Innner_Request _Innner_Request = JsonHelper.FromJson<P_Innner_Request>(JsonHelper.ToJson(reqObj));
             if (_Innner_Request == null)
             {
                 msgInfo = ErrorMsg.E2001("请求参数转换失败！");
                 return false;
             }
-            AddCent_Req mallReq = new AddCent_Req();
-            mallReq = JsonHelper.FromJson<AddCent_Req>(JsonHelper.ToJson(reqObj));
+            AddCent_Req mallReq = JsonHelper.FromJson<AddCent_Req>(JsonHelper.ToJson(reqObj));
             if (mallReq == null)
             {
                 msgInfo = ErrorMsg.E2001("交易请求参数转换失败！");

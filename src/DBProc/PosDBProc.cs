@@ -36,10 +36,8 @@ namespace PelveVio.DBProc
                 // is updated, so the caller sees the filled-in id afterwards.
                 if (string.IsNullOrEmpty(req.InterfaceId))
                 {
-                    req.InterfaceId = 15.ToString();
+                    req.InterfaceId = "15";
                 }
-
-                object paras = new object();
 
                 sb.Append("select ID,NAME,APPKEY,APPSECRET,URL,VAL1,VAL2,VAL3,VAL4,VAL5,VAL6,VAL7,VAL8 from POS_INTERFACE WHERE ID=:ID ");
                 if (!string.IsNullOrEmpty(req.Sktno))
@@ -69,7 +67,7 @@ namespace PelveVio.DBProc
 
                 // The -1 fallback values are bound even when the matching conditions were not
                 // appended; unused parameters depend on DbHelper tolerating them.
-                paras = new { ID = req.InterfaceId, SKTNO = req.Sktno, SKTNO1 = -1, FDBH = req.StoreId, FDBH1 = -1 };
+                object paras = new { ID = req.InterfaceId, SKTNO = req.Sktno, SKTNO1 = -1, FDBH = req.StoreId, FDBH1 = -1 };
 
 
                 DataTable dt = DbHelper.SelectAll(sb.ToString(), paras);
@@ -124,11 +122,10 @@ namespace PelveVio.DBProc
             StringBuilder sb = new StringBuilder();
             try
             {             
-                object paras = new object();
                 sb.Append("select ID,NAME,APPKEY,APPSECRET,URL,VAL1,VAL2,VAL3,VAL4,VAL5,VAL6 from POS_INTERFACE WHERE ID=:ID ");
                 sb.Append(" AND APPKEY=:APPKEY ");
 
-                paras = new { ID = 13, APPKEY = appkey };
+                object paras = new { ID = 13, APPKEY = appkey };
 
 
                 DataTable dt = DbHelper.SelectAll(sb.ToString(), paras);
@@ -201,12 +198,11 @@ namespace PelveVio.DBProc
             StringBuilder sb = new StringBuilder();
             try
             {
-                object paras = new object();
                 sb.Length = 0;
                 sb.Append(" update POS_INTERFACE set VAL5=:VAL5,VAL6=:VAL6 ");
                 sb.Append(" WHERE ID=:ID AND APPKEY=:APPKEY");
 
-                paras = new { ID = 13, APPKEY = appkey, VAL5 = token, VAL6 = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") };
+                object paras = new { ID = 13, APPKEY = appkey, VAL5 = token, VAL6 = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") };
 
                 int res = DbHelper.InsertOrUpdateSqlWithTran(sb.ToString(), paras);
 
@@ -300,12 +296,11 @@ namespace PelveVio.DBProc
         public static bool SavePaymentDetail(P_Innner_Request request, R_Innner_Resp response, out MsgInfo msgInfo)
         {
             msgInfo = null;
-            msgInfo = null;
             StringBuilder sb = new StringBuilder();
             int jytype = 0;
             // TradeType must not be null, since ToUpper is called outside the try block. An
             // unlisted type keeps jytype 0, the same value as SALE.
-            string jytypeTmp = request.TradeType.ToUpper(); ;
+            string jytypeTmp = request.TradeType.ToUpper();
             switch (jytypeTmp)
             {
                 case "SALE":
@@ -330,7 +325,6 @@ namespace PelveVio.DBProc
 
                 int isExist = 0;
                 int inx = 1;
-                object paras = new object();
                 sb.Length = 0;
                 sb.Append("select Count(*) SL from ORDER_PAYMENT_DETAIL ");
                 sb.Append(" where ORDERNO =:ORDERNO AND STATUS=:STATUS");
@@ -342,7 +336,7 @@ namespace PelveVio.DBProc
                 }
                 sb.Append(" AND JYTYPE=:JYTYPE");
 
-                paras = new
+                object paras = new
                 {
                     ORDERNO = request.OrderNo,
                     STATUS = 1,
@@ -447,8 +441,6 @@ namespace PelveVio.DBProc
 
             try
             {
-                object paras = new object();
-
                 sb.Length = 0;
                 sb.Append("select SKTNO,JLBH,ORDERNO,GUID,SKJE,YHJE,YHJE_SHOP,SKFS,LX,KH,CKH,LSH,PZH,SHDDH,WBDDH,JYSJ,PARAM1,PARAM2,JYTYPE,ORDERSTATUS,STATUS");
                 // YJYRQ, YZDH and YXQ are selected only when the version check passes; the column
@@ -524,7 +516,7 @@ namespace PelveVio.DBProc
                     int.TryParse(parm.orderStatus, out status);
                 }
 
-                paras = new
+                object paras = new
                 {
                     ORDERNO = parm.orderNo,
                     SKTNO = parm.sktno,

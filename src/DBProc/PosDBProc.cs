@@ -303,19 +303,19 @@ namespace PelveVio.DBProc
             string jytypeTmp = request.TradeType.ToUpper();
             switch (jytypeTmp)
             {
-                case "SALE":
+                case CommonData.TRADETYPE_SALE:
                     jytype = 0;
                     break;
-                case "SALEQUERY":
+                case CommonData.TRADETYPE_QUERY:
                     jytype = 0;
                     break;
-                case "REFUND":
+                case CommonData.TRADETYPE_REFUND:
                     jytype = 2;
                     break;
-                case "REFUNDQUERY":
+                case CommonData.TRADETYPE_REFUNDQUERY:
                     jytype = 2;
                     break;
-                case "CANCEL":
+                case CommonData.TRADETYPE_CANCEL:
                     jytype = 1;
                     break;
             }

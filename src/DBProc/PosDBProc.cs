@@ -152,22 +152,22 @@ namespace PelveVio.DBProc
                     // VAL6 holds the save time written by SaveTokenForDB in yyyy-MM-dd HH:mm:ss
                     // form.
                     IFormatProvider format = new System.Globalization.DateTimeFormatInfo() { ShortDatePattern = "yyyy-MM-dd HH:mm:ss" };
-                    DateTime tmp = DateTime.Now.AddHours(-1);
-                    DateTime tmpTime;
+                    DateTime cutoff = DateTime.Now.AddHours(-1);
+                    DateTime saveTime;
                     try
                     {
-                        tmpTime = Convert.ToDateTime(res.Val6, format);
+                        saveTime = Convert.ToDateTime(res.Val6, format);
                     }
                     catch (Exception)
                     {
                         // An unreadable or empty save time is treated as exactly one hour old,
                         // which fails the strict comparison below and discards the token.
-                        tmpTime = tmp;                        
+                        saveTime = cutoff;                        
                     }
 
                     // Example: saved 10:00, now 10:59 gives a cutoff of 09:59, so the token is
                     // kept; at 11:01 the cutoff is 10:01 and the token is dropped.
-                    if (!string.IsNullOrEmpty(tmpVal5) && DateTime.Compare(tmpTime, tmp) > 0)
+                    if (!string.IsNullOrEmpty(tmpVal5) && DateTime.Compare(saveTime, cutoff) > 0)
                     {                        
                         res.Val5 = tmpVal5;
                     }                   

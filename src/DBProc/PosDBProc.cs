@@ -407,9 +407,9 @@ namespace PelveVio.DBProc
                     CZY = request.Operator1
                 };
 
-                int tmp = DbHelper.InsertOrUpdateSqlWithTran(sb.ToString(), paras);
+                int rows = DbHelper.InsertOrUpdateSqlWithTran(sb.ToString(), paras);
                 // Anything other than exactly one inserted row is reported as a save failure.
-                if (tmp != 1)
+                if (rows != 1)
                 {
                     msgInfo = ErrorMsg.E2001("SavePaymentDetail1", "保存失败！");
                     return false;

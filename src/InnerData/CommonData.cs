@@ -53,11 +53,6 @@ namespace PelveVio.InnerData
         private string tradeType;               //交易类型
         private string sktno;                   //收款通终端号
         private string jlbh;                    //门店编号
-
-        /// <summary>
-        /// orderNo has no comment. It is serialized as "orderNo" by the last property in this
-        /// class.
-        /// </summary>
         private string orderNo;
         private string operator1;               //操作员编码
         private string outTradeNo;              //外部交易流水号
@@ -128,10 +123,7 @@ namespace PelveVio.InnerData
             get { return transactionId; }
             set { transactionId = value; }
         }
-        /// <summary>
-        /// Unlike the properties around it, RefundNo has its attribute placed directly after the
-        /// previous property, with no blank line. Its wire name is "refundNo".
-        /// </summary>
+
         [Newtonsoft.Json.JsonProperty(PropertyName = "refundNo")]
         public string RefundNo
         {
@@ -246,10 +238,6 @@ namespace PelveVio.InnerData
         private string couponFee;
         private string couponFee_Shop;
         private string channelTradeNo;
-        /// <summary>
-        /// The channel codes produced by CommonData.GetChannelType are likely meant for this field.
-        /// Nothing shown here assigns it.
-        /// </summary>
         private string channelType;
         private string channelTypeName;
         private string thirdPartyDiscountInstruction;
